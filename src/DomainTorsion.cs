@@ -317,7 +317,7 @@ namespace LanteNor.Fem {
 
         // Private methods
         private void ComputeCrossSectionalProperties() {
-            _volume = 0.0;
+            _volume = _Qx = _Qy = _Ix = _Iy = _Ixy = 0.0;
 
             // Loop over elements to compute mechanical properties
             foreach (PlateStVenant elem in _elementList) {

@@ -7,17 +7,16 @@
  */
 using System;
 using System.Collections.Generic;
-using LanteNor.Fem.Geometry;
 using LanteNor.Fem.Elements;
 using LanteNor.Fem.Matrices;
 using LanteNor.Fem.Arrays;
-using LanteNor.Fem.Domains;
 
 namespace LanteNor.Fem.Gauss
 {
     class GaussPointsQuad : GaussPoints
     {
         #region Gauss coordinates
+        private static GaussPoints _instance;
         private static DoubleMatrix _gaussCoords4;
         private static DoubleMatrix _gaussCoords9;
         private static DoubleMatrix _gaussCoords16;

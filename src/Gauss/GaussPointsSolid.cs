@@ -25,9 +25,10 @@ namespace LanteNor.Fem.Gauss
         private static DoubleMatrix _gaussCoords8;
         private static DoubleMatrix _gaussCoords27;
         private static DoubleMatrix _gaussCoords64;
+        private static GaussPoints _instance;
 
         /// <summary>
-        /// Creates the instance on the first call, keeps it in the inherited _instance field and
+        /// Creates the instance on the first call, keeps it in its own _instance field and
         /// returns that object on every later call.
         /// </summary>
         public static GaussPoints GetInstance()
@@ -323,18 +324,17 @@ namespace LanteNor.Fem.Gauss
         protected override List<GaussPoint> ComputeGaussPoints(Element pElement)
         {
             DoubleMatrix gaussCoords = null;
-            // The element's point count selects a table. Only the first numOfPoints rows of that
-            // table are read.
+            // The element's point count selects the table of that many rows.
             var numOfPoints = pElement.NumberOfGaussPoints;
             switch (numOfPoints)
             {
                 case 8:
                     gaussCoords = GaussCoords8Points;
                     break;
-                case 9:
+                case 27:
                     gaussCoords = GaussCoords27Points;
                     break;
-                case 16:
+                case 64:
                     gaussCoords = GaussCoords64Points;
                     break;
                 // Any other count records an error on the element's domain and returns null

@@ -11,6 +11,9 @@ namespace LanteNor.Fem.Gauss {
     /// to 1, so an integral is the triangle area times the weighted sum.
     /// </summary>
     internal class GaussPointsTri : GaussPoints {
+        // the single instance of this rule
+        private static GaussPoints _instance;
+
         // defines three gauss points coordinates
         private static DoubleMatrix _gaussCoords3;
 

@@ -9,7 +9,7 @@ namespace LanteNor.Fem.Loads
     // Initial condition for a node.
     internal class InitialCondition : Load
     {
-        public InitialCondition(int i, Domain.Domain d)
+        public InitialCondition(int i, Domain d)
             : base(i, d)
         {
         }
