@@ -118,7 +118,8 @@ namespace LanteNor.Fem.Elements
         DoubleMatrix b = ComputeBmatrixAt(gp);
         DoubleArray dPsi = b.Multiply(psi);
         DoubleArray dPhi = b.Multiply(phi);
-        double[] s = ComputeShearFunctionsAt(gp);
+        DoubleArray xy = ComputeGlobalCoordinatesAt(gp);
+        double[] s = ComputeShearFunctionsAt(xy[0] - domain.Xc, xy[1] - domain.Yc);
         _alphaX += ((dPsi[0] - s[0]) * (dPsi[0] - s[0]) + (dPsi[1] - s[1]) * (dPsi[1] - s[1])) * dV;
         _alphaY += ((dPhi[0] - s[2]) * (dPhi[0] - s[2]) + (dPhi[1] - s[3]) * (dPhi[1] - s[3])) * dV;
       }
@@ -143,7 +144,7 @@ namespace LanteNor.Fem.Elements
         DoubleArray xy = ComputeGlobalCoordinatesAt(gp);
         double x = xy[0] - domain.Xc;
         double y = xy[1] - domain.Yc;
-        double[] s = ComputeShearFunctionsAt(gp);
+        double[] s = ComputeShearFunctionsAt(x, y);
         for (int i = 0; i < location.Length; i++)
         {
           result[i] += (y * b[0, i] - x * b[1, i]) * dV;
@@ -213,17 +214,14 @@ namespace LanteNor.Fem.Elements
     }
 
     /// <summary>
-    /// d, e, h and g at a Gauss point, with x and y measured from the centroid and the centroidal
+    /// d, e, h and g at a point whose x and y are measured from the centroid, with the centroidal
     /// inertias: d = ν(Ix (x²−y²)/2 − Ixy x y), e = ν(Ixy (x²−y²)/2 + Ix x y),
     /// h = ν(Ixy (y²−x²)/2 + Iy x y), g = ν(Iy (y²−x²)/2 − Ixy x y).
     /// </summary>
-    private double[] ComputeShearFunctionsAt(GaussPoint aGaussPoint)
+    private double[] ComputeShearFunctionsAt(double x, double y)
     {
       DomainTorsion domain = (DomainTorsion)_domain;
       double nu = Material.Give('n');
-      DoubleArray xy = ComputeGlobalCoordinatesAt(aGaussPoint);
-      double x = xy[0] - domain.Xc;
-      double y = xy[1] - domain.Yc;
       double halfDifference = (x * x - y * y) / 2.0;
       return new double[]
       {
