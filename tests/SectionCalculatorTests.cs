@@ -108,6 +108,7 @@ namespace LanteNor.Fem.Tests
       Assert.Equal(0.0, calculator.Xo, 1e-9);
       Assert.Equal(0.0, calculator.Yo, 1e-9);
       Assert.Equal(0.0204, calculator.Cw, 0.0005);
+      Assert.Equal(0.0, calculator.Qw, 1e-9);
       List<double> warping = calculator.GetWarpingDisplacements();
       Assert.Equal(325, warping.Count);
       Assert.Equal(0.0, warping.Average(), 1e-12);

@@ -74,12 +74,18 @@ namespace LanteNor.Fem.Elements
     }
 
     /// <summary>
-    /// Moments of the warping ω = N·(nodal warping), with x and y measured from (xc, yc).
+    /// Moments of the warping ω = N·(nodal warping), the centred warping that the domain reports,
+    /// with x and y measured from (xc, yc).
     /// </summary>
     public void ComputeWarpingProperties(double xc, double yc)
     {
       _Qw = _Iw = _Ixw = _Iyw = 0.0;
-      DoubleArray warping = ComputeVectorOf('w', _domain.TimeIntegrationScheme.CurrentStep);
+      DoubleArray warping = new DoubleArray(_nodeList.Count);
+      for (int i = 0; i < _nodeList.Count; i++)
+      {
+        warping[i] = ((DomainTorsion)_domain).GiveNodeWarping(_nodeList[i].Number);
+      }
+
       foreach (GaussPoint gp in _gaussPointList)
       {
         double dV = ComputeVolumeAround(gp);
