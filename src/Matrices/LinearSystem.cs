@@ -1,18 +1,21 @@
+using System;
+
 using LanteNor.Fem.Arrays;
 using LanteNor.Fem.Numberers;
 
 namespace LanteNor.Fem.Matrices
 {
   /// <summary>
-  /// The system K·u = f of a domain. The inverse of K is kept after the first solve, so further
-  /// right-hand sides are solved against the same left-hand side without factoring it again.
+  /// The system K·u = f of a domain. K is symmetric positive definite; its Cholesky factor is
+  /// kept after the first solve, so further right-hand sides are solved against it by substitution.
   /// </summary>
   internal class LinearSystem
   {
     private DoubleMatrix _leftHandSide;
     private DoubleArray _rightHandSide;
     private DoubleArray _solution;
-    private DoubleMatrix _inverse;
+    private double[][] _factor;
+    private int[] _firstColumns;
 
     public DoubleMatrix LeftHandSide { get { return _leftHandSide; } }
 
@@ -33,7 +36,7 @@ namespace LanteNor.Fem.Matrices
       _leftHandSide = new DoubleMatrix(numberOfEquations, numberOfEquations);
       _rightHandSide = new DoubleArray(numberOfEquations);
       _solution = new DoubleArray(numberOfEquations);
-      _inverse = null;
+      _factor = null;
     }
 
     /// <summary>
@@ -41,12 +44,63 @@ namespace LanteNor.Fem.Matrices
     /// </summary>
     public void SolveYourself()
     {
-      if (_inverse == null)
+      if (_factor == null)
       {
-        _inverse = _leftHandSide.GiveInverse();
+        FactorYourself();
       }
 
-      _solution = _inverse.Multiply(_rightHandSide);
+      _solution = new DoubleArray();
+      _solution.AddRange(_rightHandSide);
+      for (int i = 0; i < _factor.Length; i++)
+      {
+        for (int j = _firstColumns[i]; j < i; j++)
+        {
+          _solution[i] -= _factor[i][j - _firstColumns[i]] * _solution[j];
+        }
+
+        _solution[i] /= _factor[i][i - _firstColumns[i]];
+      }
+
+      for (int i = _factor.Length - 1; i >= 0; i--)
+      {
+        _solution[i] /= _factor[i][i - _firstColumns[i]];
+        for (int j = _firstColumns[i]; j < i; j++)
+        {
+          _solution[j] -= _factor[i][j - _firstColumns[i]] * _solution[i];
+        }
+      }
+    }
+
+    /// <summary>
+    /// K = L·Lᵀ, row by row. A row of L starts at the first nonzero of that row of K, so the factor
+    /// is kept within the envelope of K.
+    /// </summary>
+    private void FactorYourself()
+    {
+      int n = _leftHandSide.NumberOfRows;
+      _factor = new double[n][];
+      _firstColumns = new int[n];
+      for (int i = 0; i < n; i++)
+      {
+        int first = 0;
+        while (first < i && _leftHandSide[i, first] == 0.0)
+        {
+          first++;
+        }
+
+        _firstColumns[i] = first;
+        _factor[i] = new double[i - first + 1];
+        for (int j = first; j <= i; j++)
+        {
+          double sum = _leftHandSide[i, j];
+          for (int k = Math.Max(first, _firstColumns[j]); k < j; k++)
+          {
+            sum -= _factor[i][k - first] * _factor[j][k - _firstColumns[j]];
+          }
+
+          _factor[i][j - first] = j < i ? sum / _factor[j][j - _firstColumns[j]] : Math.Sqrt(sum);
+        }
+      }
     }
 
     /// <summary>
@@ -55,7 +109,7 @@ namespace LanteNor.Fem.Matrices
     public void UpdateYourself()
     {
       _leftHandSide = new DoubleMatrix(_leftHandSide.NumberOfRows, _leftHandSide.NumberOfColumns);
-      _inverse = null;
+      _factor = null;
       UpdateYourselfExceptLhs();
     }
 
