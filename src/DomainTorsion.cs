@@ -343,8 +343,10 @@ namespace LanteNor.Fem {
             _ry = Math.Sqrt(_Iyc / _volume);
 
             // Principal axes
+            // The tolerance is relative to the polar moment, so that it does not hang on the unit
+            // of length.
             double tol1 = 0.001;
-            if (Math.Abs(_Ixyc) < tol1) {
+            if (Math.Abs(_Ixyc) < tol1 * (_Ixc + _Iyc)) {
                 _Ixp = Math.Max(_Ixc, _Iyc);
                 _Iyp = Math.Min(_Ixc, _Iyc);
                 // Ipx is always the larger moment, and phi = π/2 when the larger one is about y.

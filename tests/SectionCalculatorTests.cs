@@ -93,6 +93,15 @@ namespace LanteNor.Fem.Tests
       {
         Assert.Equal(expected[i], actual[i], 1e-12);
       }
+
+      // An L of three 0.05 m squares: its product of inertia, -s^4/3, is far below 0.001 m^4.
+      double s4 = Math.Pow(0.05, 4);
+      SectionCalculator angle = Mesh(Lines(0, 0.1, 2), Lines(0, 0.1, 2), (x, y) => x < 0.05 || y < 0.05);
+      Assert.True(angle.RunAnalysis());
+      Assert.Equal(-1.0 / 3, angle.Ixyc / s4, 1e-9);
+      Assert.Equal(15.0 / 12, angle.Ixp / s4, 1e-9);
+      Assert.Equal(7.0 / 12, angle.Iyp / s4, 1e-9);
+      Assert.Equal(-3 * Math.PI / 4, angle.Phi, 1e-9);
     }
 
     [Fact]
