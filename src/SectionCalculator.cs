@@ -384,10 +384,15 @@ namespace LanteNor.Fem
     /// </summary>
     internal List<FemElement> GetElements()
     {
-      // Sized to the element count, so result index i matches the i-th element in domain order.
+      // One entry a defined element, in domain order; a gap in the element numbers is skipped.
       List<FemElement> result = new List<FemElement>(_domain.Elements.Count);
       foreach (Element e in _domain.Elements)
       {
+        if (e == null)
+        {
+          continue;
+        }
+
         FemElement anElementToPlot = new FemElement();
         // One point per element node, in the element's node order (3 for triangles, 4 for quads).
         anElementToPlot.Points = new double[e.Nodes.Count][];

@@ -106,6 +106,12 @@ namespace LanteNor.Fem.Tests
       Assert.False(calculator.RunAnalysis());
       Assert.Equal("Node 3 is missing", calculator.ErrorInformation);
 
+      calculator = Square();
+      Assert.True(calculator.AddElement(2, 4, 1, 1, 2, 3, 4));
+      Assert.Single(calculator.GetElements());
+      Assert.False(calculator.RunAnalysis());
+      Assert.Equal("Element 1 is missing", calculator.ErrorInformation);
+
       Domain domain = new Domain();
       InvalidOperationException thrown = Assert.Throws<InvalidOperationException>(() => domain.SetError("thrown"));
       Assert.Equal("thrown", thrown.Message);
