@@ -43,15 +43,14 @@ namespace LanteNor.Fem.Gauss
                     return _gaussCoords4;
                 }
                 DoubleMatrix m = new DoubleMatrix(4, 3);
-                // z3 and z4 are equal, so the four points sit symmetrically at (±z3, ±z3), each
-                // with weight 1. The weights total 4.
+                // The four points sit symmetrically at (±z3, ±z3), each with weight 1. The weights
+                // total 4.
                 double z3 = 1 / Math.Sqrt(3);
-                double z4 = 1 / Math.Sqrt(3);
                 double W = 1d;
-                m[0, 0] = -z3; m[0, 1] = -z4; m[0, 2] = W;
-                m[1, 0] = z3; m[1, 1] = -z4; m[1, 2] = W;
-                m[2, 0] = -z3; m[2, 1] = z4; m[2, 2] = W;
-                m[3, 0] = z3; m[3, 1] = z4; m[3, 2] = W;
+                m[0, 0] = -z3; m[0, 1] = -z3; m[0, 2] = W;
+                m[1, 0] = z3; m[1, 1] = -z3; m[1, 2] = W;
+                m[2, 0] = -z3; m[2, 1] = z3; m[2, 2] = W;
+                m[3, 0] = z3; m[3, 1] = z3; m[3, 2] = W;
                 _gaussCoords4 = m;
                 return m;
             }

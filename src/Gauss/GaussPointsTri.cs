@@ -51,21 +51,16 @@ namespace LanteNor.Fem.Gauss {
                 // local variables defining three Gauss points for triangles
                 double p1 = 1.0 / 6.0;
                 double p2 = 2.0 / 3.0;
-
-                double p11 = p1;
-                double p12 = p1;
-                double p13 = p1;
-                double p2p = p2;
                 double p3p = 1.0 / 3.0;
 
                 answer[0, 0] = p1;
-                answer[0, 1] = p12;
+                answer[0, 1] = p1;
                 answer[0, 2] = p3p;
                 answer[1, 0] = p2;
-                answer[1, 1] = p13;
+                answer[1, 1] = p1;
                 answer[1, 2] = p3p;
-                answer[2, 0] = p11;
-                answer[2, 1] = p2p;
+                answer[2, 0] = p1;
+                answer[2, 1] = p2;
                 answer[2, 2] = p3p;
 
                 _gaussCoords3 = answer;
@@ -89,51 +84,33 @@ namespace LanteNor.Fem.Gauss {
                 double p2 = 0.7974269853531;
                 double p3 = 0.0597158717898;
                 double p4 = 1.0 / 3.0;
-
-                double p11 = p1;
-                double p111 = p1;
-                double p12 = p1;
-                double p14 = p2;
                 //
                 double p21 = 0.4701420641051;
-                double p22 = p21;
-                double p23 = p21;
-                double p24 = p3;
-                double p26 = p21;
-                //
-                double p31 = 1.0 / 3.0;
-                double p311 = p4;
                 //
                 double p41 = 0.1259391805448;
-                double p42 = p41;
-                double p43 = p41;
-                //
                 double p51 = 0.1323941527885;
-                double p52 = p51;
-                double p53 = p51;
-                //
                 double p61 = 0.225;
 
                 answer[0, 0] = p1;
-                answer[0, 1] = p11;
+                answer[0, 1] = p1;
                 answer[0, 2] = p41;
                 answer[1, 0] = p2;
-                answer[1, 1] = p111;
-                answer[1, 2] = p42;
-                answer[2, 0] = p12;
-                answer[2, 1] = p14;
-                answer[2, 2] = p43;
+                answer[1, 1] = p1;
+                answer[1, 2] = p41;
+                answer[2, 0] = p1;
+                answer[2, 1] = p2;
+                answer[2, 2] = p41;
                 answer[3, 0] = p21;
                 answer[3, 1] = p3;
                 answer[3, 2] = p51;
-                answer[4, 0] = p22;
-                answer[4, 1] = p23;
-                answer[4, 2] = p52;
-                answer[5, 0] = p24;
-                answer[5, 1] = p26;
-                answer[5, 2] = p53;
-                answer[6, 0] = p31;
-                answer[6, 1] = p311;
+                answer[4, 0] = p21;
+                answer[4, 1] = p21;
+                answer[4, 2] = p51;
+                answer[5, 0] = p3;
+                answer[5, 1] = p21;
+                answer[5, 2] = p51;
+                answer[6, 0] = p4;
+                answer[6, 1] = p4;
                 answer[6, 2] = p61;
 
                 _gaussCoords7 = answer;
@@ -219,13 +196,11 @@ namespace LanteNor.Fem.Gauss {
         protected override List<GaussPoint> ComputeGaussPoints(Element elem) {
             // local variables
             DoubleMatrix coordSubsets = null;
-            int numTotalGaussPoints;
             int numGaussPoints;
             List<GaussPoint> gaussPointArray;
 
             // Get number of Gauss points from element
             numGaussPoints = elem.NumberOfGaussPoints;
-            numTotalGaussPoints = numGaussPoints;
 
             // get the gauss points sample coordinates
             switch (numGaussPoints) {
@@ -248,10 +223,10 @@ namespace LanteNor.Fem.Gauss {
                     return null;
             }
 
-            gaussPointArray = new List<GaussPoint>(numTotalGaussPoints);
+            gaussPointArray = new List<GaussPoint>(numGaussPoints);
 
             // create gauss point instances and save them into the giving array
-            for (int i = 0; i < numTotalGaussPoints; i++) {
+            for (int i = 0; i < numGaussPoints; i++) {
                 DoubleArray xi = new DoubleArray(2);
 
                 xi[0] = coordSubsets[i, 0];
