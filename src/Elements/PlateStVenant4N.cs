@@ -18,13 +18,13 @@ namespace LanteNor.Fem.Elements
     /// <summary>
     /// Constructs an element using its data.
     /// </summary>
-    /// <param name="n">Towards domain Number.</param>
+    /// <param name="n">Number of the element in the domain.</param>
     /// <param name="aDomain">The element's domain.</param>
     /// <param name="materialNumber">The material index</param>
-    /// <param name="node1">Node towards Numbering of element's node[0]</param>
-    /// <param name="node2">Node towards Numbering of element's node[1]</param>
-    /// <param name="node3">Node towards Numbering of element's node[2]</param>
-    /// <param name="node4">Node towards Numbering of element's node[3]</param>
+    /// <param name="node1">Number of the node that is the element's node[0]</param>
+    /// <param name="node2">Number of the node that is the element's node[1]</param>
+    /// <param name="node3">Number of the node that is the element's node[2]</param>
+    /// <param name="node4">Number of the node that is the element's node[3]</param>
     public PlateStVenant4N(int n, DomainTorsion aDomain, int materialNumber,
       int node1, int node2, int node3, int node4)
       : base(n, aDomain)

@@ -13,12 +13,12 @@ namespace LanteNor.Fem.Elements
   internal class Truss2D : Element
   {
     /// <summary>
-    /// Set by Rotationmatrix getter
+    /// Set by RotationMatrix getter
     /// </summary>
     private DoubleMatrix _rotationMatrix;
 
     /// <summary>
-    /// Set be Length getter
+    /// Set by Length getter
     /// </summary>
     private double _length = double.NaN;
 
@@ -31,7 +31,7 @@ namespace LanteNor.Fem.Elements
     /// Initializes a new instance of the Truss2D class.
     /// </summary>
     /// <param name="n">Number in the vector element of the domain</param>
-    /// <param name="aDomain">(DomainTruss)The truss's domain</param>
+    /// <param name="aDomain">The truss's domain</param>
     public Truss2D(int n, Domain aDomain)
         : base(n, aDomain)
     {
@@ -222,15 +222,15 @@ namespace LanteNor.Fem.Elements
     {
       double aLocal0 = aGaussPoint.Coordinates[0];
       // Linear shape functions: at ξ=-1 node 1 gets weight 1, and at ξ=0 each node gets 0.5.
-      double aiFonc = (1 - aLocal0) * 0.5;
-      double aDsfonc = (1 + aLocal0) * 0.5;
+      double shape1 = (1 - aLocal0) * 0.5;
+      double shape2 = (1 + aLocal0) * 0.5;
 
       // 2 row 4 column
       DoubleMatrix result = new DoubleMatrix(2, 4);
-      result[0, 0] = aiFonc;
-      result[0, 2] = aDsfonc;
-      result[1, 1] = aiFonc;
-      result[1, 3] = aDsfonc;
+      result[0, 0] = shape1;
+      result[0, 2] = shape2;
+      result[1, 1] = shape1;
+      result[1, 3] = shape2;
 
       return result;
     }
