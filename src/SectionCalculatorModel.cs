@@ -144,9 +144,7 @@ namespace LanteNor.Fem
 
       // Carving must come before solving, because the solve works on the carved system.
       _domain.CarveYourself();
-      bool isOk = _domain.SolveYourself();
-
-      return isOk;
+      return _domain.SolveYourself();
     }
   }
 }

@@ -29,7 +29,7 @@ namespace LanteNor.Fem.Gauss {
         /// <summary>
         /// A single shared instance is created on the first call.
         /// </summary>
-        public new static GaussPoints GetInstance() {
+        public static GaussPoints GetInstance() {
             if (_instance == null) {
                 _instance = new GaussPointsTri();
             }

@@ -3,9 +3,6 @@
  * scheme whether a new left-hand side is needed, whether this is the current step and whether it
  * is the last.
  */
-using LanteNor.Fem;
-using LanteNor.Fem.TimeIntegration;
-
 namespace LanteNor.Fem.TimeIntegration
 {
 	// All knowledge about steps times and related computations for a given step are to be dealt with by
@@ -86,7 +83,7 @@ namespace LanteNor.Fem.TimeIntegration
 		{
 			get
 			{
-				return this == _domain.TimeIntegrationScheme.CurrentStep; ;
+				return this == _domain.TimeIntegrationScheme.CurrentStep;
 			}
 		}
 	}
