@@ -29,11 +29,11 @@ namespace LanteNor.Fem.Interpolation
 				if (_interpolFunctions != null)
 					return _interpolFunctions;
 
-				// Des dplacements duvraient tre calculs au fil de
-				// l'eau ( l'inverse de : tout dans une matrice et on
-				// voit s'il ya des coefs annuler en dtriquant).
-				// En commenant par les lments du bord, on devrait 
-				// obtenir de plus en plus de coef annuls et finir par
+				// Des déplacements duvraient être calculés au fil de
+				// l'eau (à l'inverse de : tout dans une matrice et on
+				// voit s'il ya des coefs à annuler en détriquant).
+				// En commençant par les éléments du bord, on devrait 
+				// obtenir de plus en plus de coef annulés et finir par
 				// tomber sur les 8 termes de Serendip Elements.
 
 				IsoElement element = (IsoElement)_element;
